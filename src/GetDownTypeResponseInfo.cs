@@ -1,0 +1,16 @@
+using System.Runtime.Serialization;
+using System.ServiceModel;
+using System.ServiceModel.Web;
+
+[DataContract]
+public class GetDownTypeResponseInfo
+{
+    //返回代码：0为失败，1为成功
+    [DataMember]
+    public string retcode { get; set; }
+    //返回信息
+    [DataMember]
+    public string retmsg { get; set; }
+    [DataMember]
+    public string types { get; set; }
+}
