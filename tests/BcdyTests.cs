@@ -21,13 +21,6 @@ public class BcdyTests : ServiceTest
         return (Dictionary<string, object>)items[index];
     }
 
-    Dictionary<string, object> Ok(string text)
-    {
-        Dictionary<string, object> reply = Json(text);
-        Assert.Equal("1", reply["retcode"]);
-        return reply;
-    }
-
     [Fact]
     public void BcdyInfo_lists_the_buses_of_the_guide_that_day()
     {

@@ -11,13 +11,6 @@ public class GuideLookupTests : ServiceTest
             "T001", "D001", new System.DateTime(2024, 5, 1), new System.DateTime(2024, 5, 6), "T002", "D002");
     }
 
-    Dictionary<string, object> Ok(string text)
-    {
-        Dictionary<string, object> reply = Json(text);
-        Assert.Equal("1", reply["retcode"]);
-        return reply;
-    }
-
     [Fact]
     public void GetGroupNo_lists_the_guides_groups()
     {

@@ -14,8 +14,7 @@ public class LoginDownTests : ServiceTest
     {
         foreach (string user in new[] { "D001", "张三", "zs" })
         {
-            Dictionary<string, object> reply = Json(service.LoginValid("{\"username\":\"" + user + "\",\"pwd\":\"123456\"}"));
-            Assert.Equal("1", reply["retcode"]);
+            Dictionary<string, object> reply = Ok(service.LoginValid("{\"username\":\"" + user + "\",\"pwd\":\"123456\"}"));
             Assert.Equal("D001", reply["dm"]);
             Assert.Equal("张三", reply["xm"]);
         }
@@ -31,8 +30,7 @@ public class LoginDownTests : ServiceTest
     public void GetDownType_joins_the_types_in_key_order()
     {
         Exec("INSERT INTO tm_BasicLoad (bL_iKey, bL_cTable_ch) VALUES (2, @p0), (1, @p1)", "酒店", "景点");
-        Dictionary<string, object> reply = Json(service.GetDownType("{\"personid\":\"D001\"}"));
-        Assert.Equal("1", reply["retcode"]);
+        Dictionary<string, object> reply = Ok(service.GetDownType("{\"personid\":\"D001\"}"));
         Assert.Equal("景点,酒店", reply["types"]);
     }
 
@@ -41,8 +39,7 @@ public class LoginDownTests : ServiceTest
     {
         Exec("INSERT INTO tm_BasicLoad (bL_iKey, bL_cTable_ch) VALUES (1, @p0), (2, @p1)", "景点", "酒店");
         Exec("INSERT INTO tm_BasicData (bL_iKey, bd_cName) VALUES (1, @p0), (1, @p1), (2, @p2)", "故宫", "长城", "北京饭店");
-        Dictionary<string, object> reply = Json(service.DownloadData("{\"type\":\"景点\"}"));
-        Assert.Equal("1", reply["retcode"]);
+        Dictionary<string, object> reply = Ok(service.DownloadData("{\"type\":\"景点\"}"));
         object[] details = (object[])reply["details"];
         Assert.Equal(new[] { "故宫", "长城" }, System.Array.ConvertAll(details, d => ((Dictionary<string, object>)d)["name"]));
     }

@@ -49,6 +49,13 @@ public abstract class ServiceTest
         return (object[])new JavaScriptSerializer().DeserializeObject(text);
     }
 
+    protected static Dictionary<string, object> Ok(string text)
+    {
+        Dictionary<string, object> reply = Json(text);
+        Assert.Equal("1", reply["retcode"]);
+        return reply;
+    }
+
     protected static void AssertFailed(string text, string message)
     {
         Dictionary<string, object> reply = Json(text);
