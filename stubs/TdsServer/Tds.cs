@@ -171,14 +171,12 @@ static class TdsReader
         byte type = d[p++];
         switch (type)
         {
-            case 0x26: case 0x68: case 0x6D: case 0x6E: case 0x6F: // INTN BITN FLTN MONEYN DATETIMN
+            case 0x26: case 0x68: case 0x6D: case 0x6F: // INTN BITN FLTN DATETIMN
             {
                 p++; int len = d[p++]; int at = p; p += len;
                 if (len == 0) return DBNull.Value;
                 if (type == 0x68) return d[at] != 0;
                 if (type == 0x6D) return len == 4 ? BitConverter.ToSingle(d, at) : BitConverter.ToDouble(d, at);
-                if (type == 0x6E) return len == 4 ? BitConverter.ToInt32(d, at) / 10000m
-                    : (((long)BitConverter.ToInt32(d, at) << 32) | BitConverter.ToUInt32(d, at + 4)) / 10000m;
                 if (type == 0x6F) return len == 4
                     ? new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(d, at)).AddMinutes(BitConverter.ToUInt16(d, at + 2))
                     : new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(d, at)).AddMilliseconds(BitConverter.ToUInt32(d, at + 4) / 0.3);
@@ -190,20 +188,6 @@ static class TdsReader
                 if (len == 0) return DBNull.Value;
                 var mag = new byte[16]; Array.Copy(d, at + 1, mag, 0, len - 1);
                 return new decimal(BitConverter.ToInt32(mag, 0), BitConverter.ToInt32(mag, 4), BitConverter.ToInt32(mag, 8), d[at] == 0, scale);
-            }
-            case 0x28: // DATEN
-            {
-                int len = d[p++]; int at = p; p += len;
-                if (len == 0) return DBNull.Value;
-                return DateTime.MinValue.AddDays(d[at] | d[at + 1] << 8 | d[at + 2] << 16);
-            }
-            case 0x2A: // DATETIME2N
-            {
-                int scale = d[p++]; int len = d[p++]; int at = p; p += len;
-                if (len == 0) return DBNull.Value;
-                long t = 0; for (int i = len - 4; i >= 0; i--) t = t << 8 | d[at + i];
-                for (int i = scale; i < 7; i++) t *= 10;
-                return DateTime.MinValue.AddDays(d[at + len - 3] | d[at + len - 2] << 8 | d[at + len - 1] << 16).AddTicks(t);
             }
             case 0xA7: case 0xAF: case 0xE7: case 0xEF: // BIGVARCHR BIGCHAR NVARCHAR NCHAR
             {
