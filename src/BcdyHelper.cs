@@ -698,7 +698,7 @@ public class BcdyHelper
         {
             return "";
         }
-        return value.ToString();
+        return HttpUtility.JavaScriptStringEncode(value.ToString());
     }
 
     public bool FormatBoolean(object value)

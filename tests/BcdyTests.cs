@@ -77,6 +77,10 @@ public class BcdyTests : ServiceTest
         Assert.Equal(2, guests.Length);
         Assert.Equal(new object[] { "1", "CA123", "张三", "138", "", "", false }, new[] { Item(guests, 0)["id"], Item(guests, 0)["no"],
             Item(guests, 0)["name"], Item(guests, 0)["tel"], Item(guests, 0)["time"], Item(guests, 0)["bz"], Item(guests, 0)["check"] });
+
+        Exec("INSERT INTO jsap_guest VALUES (12, @p0, @p1)", "O\"Neil\\", "1\"2");
+        object[] quoted = JsonArray((string)Ok(service.Bcdydmperson("{\"key\":\"12\"}"))["persons"]);
+        Assert.Equal(new object[] { "O\"Neil\\", "1\"2" }, new[] { Item(quoted, 0)["name"], Item(quoted, 0)["tel"] });
     }
 
     [Fact]
@@ -93,7 +97,7 @@ public class BcdyTests : ServiceTest
     public void Bcdydmpersoncx_groups_the_roll_calls_by_order()
     {
         Ok(service.SaveBcdydm("B01", "京B001", "王师傅", "2024-05-02", "11", "1", "甲", "1@张三@138@08:00,0@李四@139@08:05"));
-        Ok(service.SaveBcdydm("B01", "京B001", "王师傅", "2024-05-02", "12", "1", "乙", "1@赵六@136@09:00"));
+        Ok(service.SaveBcdydm("B01", "京B001", "王师傅", "2024-05-02", "12", "1", "乙\"VIP\"", "1@赵六@136@09:00"));
         object[] orders = JsonArray((string)Ok(service.Bcdydmpersoncx("{" + Run + "}"))["persons"]);
         Assert.Equal(2, orders.Length);
         Assert.Equal("批次号:11 航班号:CA123 备注:甲", Item(orders, 0)["title"]);
@@ -101,7 +105,7 @@ public class BcdyTests : ServiceTest
         Assert.Equal(2, first.Length);
         Assert.Equal(new object[] { "张三", "138", "08:00", true }, new[] { Item(first, 0)["name"], Item(first, 0)["tel"],
             Item(first, 0)["time"], Item(first, 0)["check"] });
-        Assert.Equal("批次号:12 航班号:MU456 备注:乙", Item(orders, 1)["title"]);
+        Assert.Equal("批次号:12 航班号:MU456 备注:乙\"VIP\"", Item(orders, 1)["title"]);
         Assert.Single((object[])Item(orders, 1)["mx"]);
     }
 
