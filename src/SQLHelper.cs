@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Collections;
+using System.Globalization;
 /// <summary>
 /// SQL Server 数据访问帮助类
 /// </summary>
@@ -135,10 +136,9 @@ public abstract class SQLHelper
                         temSqlParam += string.Format("{0} {1}", param.ParameterName, param.SqlDbType) + ",";
                         break;
                     case SqlDbType.Decimal:
-                        decimalSize = param.Size;
+                        decimalSize = param.Precision;
                         if (decimalSize == 0) decimalSize = 18;
                         decimalScale = param.Scale;
-                        if (decimalScale == 0) decimalScale = 8;
                         temSqlParam += string.Format("{0} {1}({2},{3})", param.ParameterName, param.SqlDbType, decimalSize, decimalScale) + ",";
                         break;
                     case SqlDbType.Float: temSqlParam += string.Format("{0} {1}", param.ParameterName, param.SqlDbType) + ",";
@@ -189,6 +189,7 @@ public abstract class SQLHelper
                         break;
                 }
 
+                // 二进制、sql_variant、xml的值写不成字面量，直接引用命令中同名的参数
                 switch (param.SqlDbType)
                 {
                     case SqlDbType.BigInt:
@@ -207,7 +208,7 @@ public abstract class SQLHelper
                         if (param.Value == DBNull.Value)
                             temSqlParamValue += string.Format("{0}={1}", param.ParameterName, "NULL") + ",";
                         else
-                            temSqlParamValue += string.Format("{0}={1}", param.ParameterName, param.Value) + ",";
+                            temSqlParamValue += string.Format("{0}={0}", param.ParameterName) + ",";
                         break;
                     case SqlDbType.Char:
                         if (param.Value == DBNull.Value)
@@ -229,19 +230,19 @@ public abstract class SQLHelper
                         if (param.Value == DBNull.Value)
                             temSqlParamValue += string.Format("{0}={1}", param.ParameterName, "NULL") + ",";
                         else
-                            temSqlParamValue += string.Format("{0}={1}", param.ParameterName, param.Value) + ",";
+                            temSqlParamValue += string.Format(CultureInfo.InvariantCulture, "{0}={1}", param.ParameterName, param.Value) + ",";
                         break;
                     case SqlDbType.Float:
                         if (param.Value == DBNull.Value)
                             temSqlParamValue += string.Format("{0}={1}", param.ParameterName, "NULL") + ",";
                         else
-                            temSqlParamValue += string.Format("{0}={1}", param.ParameterName, param.Value) + ",";
+                            temSqlParamValue += string.Format(CultureInfo.InvariantCulture, "{0}={1}", param.ParameterName, param.Value) + ",";
                         break;
                     case SqlDbType.Image:
                         if (param.Value == DBNull.Value)
                             temSqlParamValue += string.Format("{0}={1}", param.ParameterName, "NULL") + ",";
                         else
-                            temSqlParamValue += string.Format("{0}={1}", param.ParameterName, param.Value) + ",";
+                            temSqlParamValue += string.Format("{0}={0}", param.ParameterName) + ",";
                         break;
                     case SqlDbType.Int:
                         if (param.Value == DBNull.Value)
@@ -253,7 +254,7 @@ public abstract class SQLHelper
                         if (param.Value == DBNull.Value)
                             temSqlParamValue += string.Format("{0}={1}", param.ParameterName, "NULL") + ",";
                         else
-                            temSqlParamValue += string.Format("{0}={1}", param.ParameterName, param.Value) + ",";
+                            temSqlParamValue += string.Format(CultureInfo.InvariantCulture, "{0}={1}", param.ParameterName, param.Value) + ",";
                         break;
                     case SqlDbType.NChar:
                         if (param.Value == DBNull.Value)
@@ -277,7 +278,7 @@ public abstract class SQLHelper
                         if (param.Value == DBNull.Value)
                             temSqlParamValue += string.Format("{0}={1}", param.ParameterName, "NULL") + ",";
                         else
-                            temSqlParamValue += string.Format("{0}={1}", param.ParameterName, param.Value) + ",";
+                            temSqlParamValue += string.Format(CultureInfo.InvariantCulture, "{0}={1}", param.ParameterName, param.Value) + ",";
                         break;
                     case SqlDbType.SmallDateTime:
                         if (param.Value == DBNull.Value)
@@ -295,13 +296,13 @@ public abstract class SQLHelper
                         if (param.Value == DBNull.Value)
                             temSqlParamValue += string.Format("{0}={1}", param.ParameterName, "NULL") + ",";
                         else
-                            temSqlParamValue += string.Format("{0}={1}", param.ParameterName, param.Value) + ",";
+                            temSqlParamValue += string.Format(CultureInfo.InvariantCulture, "{0}={1}", param.ParameterName, param.Value) + ",";
                         break;
                     case SqlDbType.Variant:
                         if (param.Value == DBNull.Value)
                             temSqlParamValue += string.Format("{0}={1}", param.ParameterName, "NULL") + ",";
                         else
-                            temSqlParamValue += string.Format("{0}={1}", param.ParameterName, param.Value) + ",";
+                            temSqlParamValue += string.Format("{0}={0}", param.ParameterName) + ",";
                         break;
                     case SqlDbType.Text:
                         if (param.Value == DBNull.Value)
@@ -313,7 +314,7 @@ public abstract class SQLHelper
                         if (param.Value == DBNull.Value)
                             temSqlParamValue += string.Format("{0}={1}", param.ParameterName, "NULL") + ",";
                         else
-                            temSqlParamValue += string.Format("{0}={1}", param.ParameterName, param.Value) + ",";
+                            temSqlParamValue += string.Format("{0}={0}", param.ParameterName) + ",";
                         break;
                     case SqlDbType.TinyInt:
                         if (param.Value == DBNull.Value)
@@ -325,13 +326,13 @@ public abstract class SQLHelper
                         if (param.Value == DBNull.Value)
                             temSqlParamValue += string.Format("{0}={1}", param.ParameterName, "NULL") + ",";
                         else
-                            temSqlParamValue += string.Format("{0}={1}", param.ParameterName, param.Value) + ",";
+                            temSqlParamValue += string.Format("{0}='{1}'", param.ParameterName, param.Value) + ",";
                         break;
                     case SqlDbType.VarBinary:
                         if (param.Value == DBNull.Value)
                             temSqlParamValue += string.Format("{0}={1}", param.ParameterName, "NULL") + ",";
                         else
-                            temSqlParamValue += string.Format("{0}={1}", param.ParameterName, param.Value) + ",";
+                            temSqlParamValue += string.Format("{0}={0}", param.ParameterName) + ",";
                         break;
                     case SqlDbType.VarChar:
                         if (param.Value == DBNull.Value)
@@ -343,7 +344,7 @@ public abstract class SQLHelper
                         if (param.Value == DBNull.Value)
                             temSqlParamValue += string.Format("{0}={1}", param.ParameterName, "NULL") + ",";
                         else
-                            temSqlParamValue += string.Format("{0}={1}", param.ParameterName, param.Value) + ",";
+                            temSqlParamValue += string.Format("{0}={0}", param.ParameterName) + ",";
                         break;
                     default: break;
                 }
