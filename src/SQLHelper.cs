@@ -626,7 +626,6 @@ public abstract class SQLHelper
         }
         catch
         {
-            trans.Connection.Close();
             throw;
         }
     }
@@ -642,7 +641,6 @@ public abstract class SQLHelper
         }
         catch
         {
-            trans.Connection.Close();
             throw;
         }
     }
@@ -857,8 +855,7 @@ public abstract class SQLHelper
     {
         using (SqlDataReader reader = SQLHelper.ExecuteReader(sql, cmdParms))
         {
-            reader.Read();
-            if (reader.GetInt32(index) != 0)
+            if (!reader.Read() || reader.GetInt32(index) != 0)
             {
                 return false;
             }
